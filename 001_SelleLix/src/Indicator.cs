@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class Indicator : MonoBehaviour {
+	public Camera[] CockpitCamera = new Camera[0];
+}
