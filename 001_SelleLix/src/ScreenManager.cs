@@ -50,7 +50,7 @@ public class ScreenManager : MonoBehaviour
 	public void LevelCompleted(){
 		//Open Next Level for play
 		int op = PlayerPrefs.GetInt("openlevel");
-		int cr = PlayerPrefs.GetInt("openlevel");
+		int cr = PlayerPrefs.GetInt("currentlevel");
 		PlayerPrefs.SetInt("openlevel",op + 1);
 		PlayerPrefs.SetInt("currentlevel",cr + 1);
 		successAnim.GetComponentInParent<PauseMenu>().StartAdTimer();
@@ -129,5 +129,6 @@ public class ScreenManager : MonoBehaviour
 	}
 	
 	private void SetSelected(GameObject go){
+		EventSystem.current.SetSelectedGameObject(go);
 	}
 }
