@@ -5,6 +5,7 @@ using System.IO;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -43,7 +44,14 @@ public abstract class Play : IDisposable {
 		Time.timeScale = 1f;
 		AudioListener.pause = false;
 		Application.isQuitting = false;
-		typeof(SimpleAPI).TypeInitializer.Invoke(null, null);
+		// A fresh process: SimpleAPI's statics as they start.
+		foreach (var field in typeof(SimpleAPI).GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)) {
+			if (!field.IsLiteral)
+				field.SetValue(null, null);
+		}
+		SimpleAPI.AndroidOther = true;
+		if (AdMob.isInterstitalReady())
+			AdMob.displayInterstital();
 		Scenes.Register(null);
 		Console.SetOut(output);
 	}
@@ -85,6 +93,10 @@ public abstract class Play : IDisposable {
 			Program.Command(line);
 			Application.Step(0.1f);
 		}
+	}
+
+	protected static bool Open (string panel) {
+		return Find(panel).GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Open");
 	}
 
 	protected int Count (string text) {
