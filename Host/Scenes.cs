@@ -45,7 +45,8 @@ public static class Scenes {
 		options.sensitivity = Add<Slider>("Sensitivity", options.gameObject);
 		options.toggle = Add<Toggle>("Swap", options.gameObject);
 		options.tiltToggle = Add<Toggle>("Tilt", options.gameObject);
-		Add<LoadLevelAsync>("Loading").loadingBar = Add<Slider>("LoadingBar", GameObject.Find("Loading"), false);
+		var loading = Add<LoadLevelAsync>("Loading");
+		loading.loadingBar = Add<Slider>("LoadingBar", loading.gameObject, false);
 	}
 
 	static void ClassicScene () {

@@ -31,8 +31,9 @@ public static class AdServer {
 			Console.WriteLine("AdServer: GET " + request[1]);
 			var path = request[1].StartsWith("/") ? request[1] : new Uri(request[1]).AbsolutePath;
 			var file = path.StartsWith("/ads/") ? settings : Path.Combine(AppContext.BaseDirectory, "banner.png");
-			var body = File.Exists(file) ? File.ReadAllBytes(file) : new byte[0];
-			var status = File.Exists(file) ? "200 OK" : "404 Not Found";
+			var found = File.Exists(file);
+			var body = found ? File.ReadAllBytes(file) : new byte[0];
+			var status = found ? "200 OK" : "404 Not Found";
 			stream.Write(Encoding.ASCII.GetBytes("HTTP/1.1 " + status + "\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n"));
 			stream.Write(body);
 		}
