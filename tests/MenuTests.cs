@@ -59,12 +59,13 @@ public class MenuTests : Play {
 	}
 
 	[Fact]
-	public void LevelsUpToSixAreUnlocked () {
+	public void LevelsUpToTheStoredOpenLevelAreUnlocked () {
 		Load(1);
+		PlayerPrefs.SetInt("openlevel", 3);
 		Type("call ScreenManager OpenPanel LevelsPanel");
-		Assert.True(!Find("Lock6") && Find("Lock7"));
-		Assert.True(Find("Level6").GetComponent<Button>().interactable);
-		Assert.False(Find("Level7").GetComponent<Button>().interactable);
+		Assert.True(!Find("Lock3") && Find("Lock4"));
+		Assert.True(Find("Level3").GetComponent<Button>().interactable);
+		Assert.False(Find("Level4").GetComponent<Button>().interactable);
 	}
 
 	[Fact]

@@ -17,7 +17,7 @@ public class SimpleAPITests : Play {
 		File.WriteAllText(settings, Promo);
 		Boot();
 		Assert.Equal(1, PlayerPrefs.GetInt("sf.bootcnt"));
-		Assert.Contains("GET http://adserver.example/ads/?a=200&app=test&bld=android&store=androidother&uid=" + PlayerPrefs.GetString("sf.uid")
+		Assert.Contains("CONNECT adserver.example:443\nAdServer: GET /ads/?a=200&app=test&bld=android&store=androidother&uid=" + PlayerPrefs.GetString("sf.uid")
 			+ "&ad=" + PlayerPrefs.GetString("sf.installdate") + "&v=1&w=1280&h=720&bc=1&dui=", Output);
 		Assert.Equal(Promo, PlayerPrefs.GetString("sf.onlinesettings"));
 		Assert.Equal("http://promo.example/go", PlayerPrefs.GetString("sf-promo-link"));

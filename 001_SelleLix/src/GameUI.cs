@@ -131,14 +131,16 @@ public class GameUI : MonoBehaviour {
 
 						} else {
 								play=(PlayerController)FindObjectOfType(typeof(PlayerController));
-								weapon=play.GetComponent<WeaponController>();
+								if (play){
+										weapon=play.GetComponent<WeaponController>();
+								}
 						}
 						break;
 				case 1:
 				case 2:
 						if(backsecsdelta<=0)
 						{
-								if(Input.GetKey (KeyCode.Escape))
+								if(Input.GetKeyDown (KeyCode.Escape))
 								{
 										GameObject.Find ("ScreenManager").GetComponent<ScreenManager>().CloseCurrent();
 										Time.timeScale=1;

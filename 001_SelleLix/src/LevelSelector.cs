@@ -15,7 +15,7 @@ public class LevelSelector : MonoBehaviour {
 		}
 		
 		CurrentLevel = PlayerPrefs.GetInt ("currentlevel");
-		OpenLevel = 6;
+		OpenLevel = PlayerPrefs.GetInt ("openlevel");
 		
 		// Levels are numbered from 1, so objects named "Lock1".."Lock10" and "Level1".."Level10"
 		// must exist in the scene, or Find returns null and the next line throws.

@@ -103,14 +103,16 @@ public class SimpleAPI : MonoBehaviour {
 		string url = getOnlineSettingsUrl();
 		string onlineData = null;
 		
-		WWW www = new WWW(url);
+		if (url != null) {
+			WWW www = new WWW(url);
 			yield return www;
 			if(www.isDone){
 				onlineData = www.text;
 			}else{
 				onlineData = null;
 			}
-			initOnlineSettings(onlineData);
+		}
+		initOnlineSettings(onlineData);
 		
 		PreloadPromo();
 		
@@ -225,7 +227,7 @@ public class SimpleAPI : MonoBehaviour {
 			return null;
 		}
 		
-		string url = "http://adserver.example/ads/?a=200&app=" + teldanexId;
+		string url = "https://adserver.example/ads/?a=200&app=" + teldanexId;
 		
 		url += "&bld=android";
 		
