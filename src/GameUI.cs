@@ -15,7 +15,7 @@ public class GameUI : MonoBehaviour {
 		public Texture2D health;
 		public Texture2D health_red;
 
-		public const int ZONE_ZONE=0;
+		public const int ZONE_FIRE=0;
 		public const int ZONE_PAUSE=1;
 		public const int ZONE_ARMSELECT=2;
 		public const int ZONE_CAMERA=3;
@@ -57,7 +57,7 @@ public class GameUI : MonoBehaviour {
 				TouchController tc= (TouchController)FindObjectOfType(typeof(TouchController));
 				if (tc!=null){
 						armZone=tc.GetZone(ZONE_ARMSELECT);
-						fireZone=tc.GetZone(ZONE_ZONE);
+						fireZone=tc.GetZone(ZONE_FIRE);
 						pauseZone=tc.GetZone(ZONE_PAUSE);
 						stick=tc.GetStick(STICK_STICK);
 						cameraZone=tc.GetZone(ZONE_CAMERA);
