@@ -38,8 +38,8 @@ public static class Scenes {
 		}
 		Add<ScreenManager>("ScreenManager").initiallyOpen = Add<Animator>("MainPanel", null, false);
 		var levels = Add<Animator>("LevelsPanel", null, false).gameObject;
-		levels.AddComponent<LevelSelector>();
-		for (int i = 1; i <= 10; i++)
+		var selector = levels.AddComponent<LevelSelector>();
+		for (int i = 1; i <= selector.NumberOfLevels; i++)
 			Add<Image>("Lock" + i, Add<Button>("Level" + i, levels).gameObject);
 		var options = Add<Animator>("OptionsPanel", null, false).gameObject.AddComponent<Options>();
 		options.sensitivity = Add<Slider>("Sensitivity", options.gameObject);
